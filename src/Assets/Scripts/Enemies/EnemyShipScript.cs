@@ -235,7 +235,7 @@ public class EnemyShipScript : MonoBehaviourPoolItem
     void shootAtPlayer( ShipControllerScript player, float accuracy )
     {
         // Spawn bullet 
-        BulletScript bullet = m_enemyBulletPool.spawn<BulletScript>();
+        ProjectileScript bullet = m_enemyBulletPool.spawn<ProjectileScript>();
         if (bullet)
         {
             AudioManagerScript.Instance.playOneShotPitch( AudioManagerScript.SFX.fire, 0.85f );
