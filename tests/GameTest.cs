@@ -53,11 +53,15 @@ public abstract class GameTest : IDisposable
 		return Host.SceneObjects.Where(o => o.activeInHierarchy && o.tag == tag).ToArray();
 	}
 
-	// fires, then puts the target on the bullet's way so the next frame's contact counts
+	// parks the asteroids out of the line of fire (45 degrees), fires, then puts the target on the bullet's way
 	protected string shoot(Component target)
 	{
-		steps("1", "1 Fire");
-		target.transform.position = active("Bullet").Last().transform.position;
+		foreach(GameObject asteroid in active("Asteroid"))
+		{
+			asteroid.transform.position = new Vector3(-150, 80, 0);
+		}
+		steps("1", "1 Fire", "6");
+		target.transform.position = active("Bullet").Last().transform.position + new Vector3(3.5f, 3.5f, 0);	// one frame ahead
 		return steps("1");
 	}
 

@@ -48,7 +48,6 @@ public class ProjectileScript : UnityEngine.MonoBehaviourPoolItem
   // Use this for initialization
   void Start () 
   {
-    reset();
   }
   
   // Update is called once per frame
