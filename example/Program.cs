@@ -119,8 +119,8 @@ public static class Program
 		{
 			bool thrusting = showing<VectorObjectRendererScript>().Any(r => r.gameObject.name.StartsWith("Thrusting"));
 			Vector3 position = ship.transform.position;
-			lines.Add(string.Format(CultureInfo.InvariantCulture, "Ship: ({0:0.#}, {1:0.#}) {2:0}deg{3}", position.x, position.y,
-				ship.transform.eulerAngles.z, thrusting ? " thrusting" : ""));
+			lines.Add(string.Format(CultureInfo.InvariantCulture, "Ship: ({0:0.#}, {1:0.#}) {2:0}deg{3}{4}", position.x, position.y,
+				ship.transform.eulerAngles.z, thrusting ? " thrusting" : "", ship.GetComponent<Collider2D>().enabled ? "" : " shielded"));
 		}
 		string[] worldTags = { "Asteroid", "Bullet", "EnemyShip", "EnemyBullet", "Fragment" };
 		IEnumerable<string> counts = worldTags.Select(tag => Host.SceneObjects.Count(o => o.activeInHierarchy && o.tag == tag) + " " + tag)
