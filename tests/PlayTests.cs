@@ -37,6 +37,7 @@ public class PlayTests : GameTest
 
 		string screen = steps("31 Thrust");
 		Assert.Contains("thrust", screen);
+		Assert.Contains(Enumerable.Range(0, 6).Select(i => steps("1 Thrust")), s => s.Contains("thrusting"));	// the flame flickers
 		Vector3 position = ship.transform.position;
 		Assert.True(position.x < -3 && position.y > 3);	// off up and left, at 135 degrees
 
