@@ -7,12 +7,8 @@ namespace UnityEngine
 		MiddleLeft,
 	}
 
-	public struct Rect
-	{
-		public float x, y, width, height;
-
-		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	}
+	// where a control goes: nothing is drawn, so it holds nothing
+	public struct Rect {}
 
 	public class GUIStyleState
 	{
@@ -30,9 +26,7 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		public string text;
-
-		public GUIContent(string text) { this.text = text; }
+		public GUIContent(string text) {}
 	}
 
 	public static class GUILayoutUtility
