@@ -16,6 +16,18 @@ public class EnemyAndDeathTests : GameTest
 		runUntil(() => Host.sounds.Contains("fire@0.85"), 120);
 		Assert.NotEmpty(active("EnemyBullet"));
 		Assert.True(runUntil(() => active("EnemyShip").Length == 0, 1200) < 1200);
+
+		// back to the pool mid-diagonal, it comes again level
+		m_gameManager.m_enemyShipTimer = 0;
+		steps("1");
+		EnemyShipScript enemyShip = active("EnemyShip")[0].GetComponent<EnemyShipScript>();
+		runUntil(() => field<float>(enemyShip, "m_yVel") != 0, 150);
+		enemyShip.returnToPool();
+		m_gameManager.m_enemyShipTimer = 0;
+		steps("1");
+		float y = enemyShip.transform.position.y;
+		steps("30");
+		Assert.Equal(y, enemyShip.transform.position.y);
 	}
 
 	[Fact]

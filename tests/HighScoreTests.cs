@@ -69,13 +69,17 @@ public class HighScoreTests : GameTest
 		vectorObject.points = new[] { new Vector3(1, 2, 0), new Vector3(3, 4, 0) };
 		vectorObject.m_JSONMode = VectorObjectDefinitionScript.JSONMode.Save;
 		Host.RunFrame();
+		vectorObject.m_JSONMode = VectorObjectDefinitionScript.JSONMode.Save;	// saved again: the file holds the latest
+		Host.RunFrame();
 		string json = File.ReadAllText(Path.Combine(m_dataPath, "gamesave.save"));
 		Assert.Contains("\"points\":[{\"x\":1,\"y\":2,\"z\":0},{\"x\":3,\"y\":4,\"z\":0}]", json);
 		Assert.Contains("\"renderType\":1", json);
 
+		vectorObject.points = new Vector3[0];
 		vectorObject.m_JSONMode = VectorObjectDefinitionScript.JSONMode.Load;
 		Host.RunFrame();
 		Assert.Equal(VectorObjectDefinitionScript.JSONMode.Nothing, vectorObject.m_JSONMode);
+		Assert.Equal(new[] { new Vector3(1, 2, 0), new Vector3(3, 4, 0) }, vectorObject.points);
 	}
 
 	// three deaths, then the 2 s of GAME OVER

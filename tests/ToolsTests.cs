@@ -35,7 +35,8 @@ public class ToolsTests : GameTest
 		PathRendererScript path = new GameObject("Path").AddComponent<PathRendererScript>();
 		path.gameObject.AddComponent<MeshFilter>();
 		Host.RunFrame();
-		path.SetPoints(new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0, 0, 10), new Vector3(10, 0, 10) });
+		List<Vector3> points = new List<Vector3> { new Vector3(0, 0, 0), new Vector3(0, 0, 10), new Vector3(10, 0, 10) };
+		path.SetPoints(points);
 		Mesh mesh = path.m_meshFilter.mesh;
 		Assert.Empty(mesh.vertices);
 		Host.RunFrame();
@@ -46,6 +47,11 @@ public class ToolsTests : GameTest
 		Assert.Equal(new Vector3(10, 0, 10), mesh.vertices[3]);
 		Assert.Equal(new[] { 8, 10, 9, 10, 11, 9 }, mesh.triangles.Skip(12).Take(6));
 		Assert.Equal(new Vector2(1, 1), mesh.uv[11]);
+
+		points.RemoveAt(2);	// the caller refills its own list and sets it again
+		path.SetPoints(points);
+		Host.RunFrame();
+		Assert.Equal((1 + 2) * 4, mesh.vertices.Length);
 
 		path.SetPoints(new List<Vector3> { Vector3.zero });
 		Host.RunFrame();

@@ -23,13 +23,6 @@ namespace UnityEngine
 			return Encoding.UTF8.GetString(stream.ToArray());
 		}
 
-		public static T FromJson<T>(string json)
-		{
-			object obj = Activator.CreateInstance(typeof(T));
-			FromJsonOverwrite(json, obj);
-			return (T)obj;
-		}
-
 		// sets only the fields present in the JSON
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{

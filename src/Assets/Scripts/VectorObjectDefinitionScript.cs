@@ -49,7 +49,7 @@ public class VectorObjectDefinitionScript : MonoBehaviour {
 			m_JSONMode = JSONMode.Nothing;
 			string jsonText = JsonUtility.ToJson(this, false );
 			string path = Application.persistentDataPath + "/gamesave.save";
-			StreamWriter sw = new StreamWriter(path, true);
+			StreamWriter sw = new StreamWriter(path, false);
 			sw.WriteLine(jsonText);
 			sw.Close();
 		}
@@ -62,8 +62,7 @@ public class VectorObjectDefinitionScript : MonoBehaviour {
 			string jsonText = sr.ReadToEnd();
 			sr.Close();
 			
-			VectorObjectDefinitionScript vods = new VectorObjectDefinitionScript();
-			vods = JsonUtility.FromJson<VectorObjectDefinitionScript>(jsonText);
+			JsonUtility.FromJsonOverwrite(jsonText, this);
 		}
 	}
 }

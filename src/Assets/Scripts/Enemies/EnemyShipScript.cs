@@ -51,6 +51,7 @@ public class EnemyShipScript : MonoBehaviourPoolItem
 	
     public override void reset()
     {
+        m_yVel = 0f;
         randomizeEverything();
 
         setupMovementTimers();

@@ -75,7 +75,7 @@ public class PathRendererScript : MonoBehaviour {
 	public void SetPoints(List<Vector3> points)
 	{
 		m_points.Clear();
-		m_points = points;
+		m_points = new List<Vector3>(points);
 
 		m_isDirty = true;
 
