@@ -68,7 +68,15 @@ public static class Program
 			string[] axis = name.Split('=');
 			if(axis.Length == 2)
 			{
-				Host.axes[axis[0]] = float.Parse(axis[1], CultureInfo.InvariantCulture);
+				float value;
+				if(!float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				{
+					Host.heldKeys.Clear();
+					Host.heldButtons.Clear();
+					Host.axes.Clear();
+					return "not a number: " + name + " (NAME=VALUE)";
+				}
+				Host.axes[axis[0]] = value;
 			}else if(s_keys.Contains(name))
 			{
 				Host.heldKeys.Add(name);

@@ -54,6 +54,11 @@ public class PlayTests : GameTest
 		Assert.Equal(180, ship.transform.eulerAngles.z, 1);
 		steps("30 AimVertical=-1");
 		Assert.Equal(270, ship.transform.eulerAngles.z, 1);
+
+		Vector3 position = ship.transform.position;
+		Assert.Equal("not a number: Horizontal=one (NAME=VALUE)", Program.step("30 Thrust Horizontal=one"));
+		steps("1");
+		Assert.Equal(position, ship.transform.position);	// nothing of the bad step stays held
 	}
 
 	[Fact]
