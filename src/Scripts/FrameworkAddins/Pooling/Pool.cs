@@ -12,7 +12,7 @@ public class Pool
     m_freeList   = new List<GameObject>(poolSize);
     for (int i=0; i<poolSize; i++)
     {
-      GameObject newObj = (GameObject)GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+      GameObject newObj = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
       // Every newly created gameobject in the pool must have a reference to the pool added.
       // This reference can then be used by MonoBehaviourPoolItem.returnToPool() to return the object to said pool.
