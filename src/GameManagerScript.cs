@@ -738,13 +738,12 @@ public class GameManagerScript : MonoBehaviour
 		PreferencesScript preferencesScript				= GameObject.FindGameObjectWithTag("Preferences").GetComponent<PreferencesScript>();
 		Helpers.assert(preferencesScript != null, "Couldn't find Preferences object");
 		
-		string name1                            = 
+		string info                             = 
 			"Controls: " + preferencesScript.controlsType +
 			"   Wave: " +  m_waveManager.getWaveNumber() +
 			"   Score: " + score +
 			"   Name: " + name;
 		
-		string name2							= "GameOver";
-		AnalyticsResult we                      = Analytics.CustomEvent(name2, new Dictionary<string, object>() {{"Info v1.55 : " , name1}});
+		Analytics.CustomEvent("GameOver", new Dictionary<string, object>() {{"Info v1.55 : " , info}});
 	}
 }
