@@ -704,11 +704,11 @@ public class GameManagerScript : MonoBehaviour
 			{
 				if(m_waveManager.getWaveNumber() <= 2 || Random.value < 0.1f)
 				{
-					EnemyShipScript enemyShipScript			= m_enemyShipPool.spawn<EnemyShipScript>();
+					m_enemyShipPool.spawn<EnemyShipScript>();
 					
 				}else
 				{
-					EnemyShipScript enemyShipScript			= m_enemySmallShipPool.spawn<EnemyShipScript>();
+					m_enemySmallShipPool.spawn<EnemyShipScript>();
 				}
 				
 				

@@ -8,7 +8,7 @@ public class EffectsManagerScript : MonoBehaviour
     {
         for (int i=0; i< 10; ++i)
         {
-            ProjectileScript ps = m_gameManager.ExplosionFragmentsPool.spawn<ProjectileScript>( pos );
+            m_gameManager.ExplosionFragmentsPool.spawn<ProjectileScript>( pos );
         }
     }
 
