@@ -71,9 +71,7 @@ public static class Program
 				float value;
 				if(!float.TryParse(axis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
 				{
-					Host.heldKeys.Clear();
-					Host.heldButtons.Clear();
-					Host.axes.Clear();
+					letGo();
 					return "not a number: " + name + " (NAME=VALUE)";
 				}
 				Host.axes[axis[0]] = value;
@@ -89,10 +87,16 @@ public static class Program
 		{
 			Host.RunFrame();
 		}
+		letGo();
+		return null;
+	}
+
+	// the keys, buttons and axes of a step are held only during it
+	static void letGo()
+	{
 		Host.heldKeys.Clear();
 		Host.heldButtons.Clear();
 		Host.axes.Clear();
-		return null;
 	}
 
 	// the screen as a player sees it, and what sounded since the last call
